@@ -41,9 +41,9 @@ namespace Lethal_Company_Variables.patch
         private static IEnumerable<CodeInstruction> SpawnDaytimeEnemiesOutside_Transpiler(IEnumerable<CodeInstruction> instructions)
         {
             var ils = ILUtils.List(instructions);
+            ils.InsertLog(INFORM_SPAWN_DAYTIME_ENEMIES_OUTSIDE_TRANSPILER);
             //Find Stloc_2 and set after that
             int index = ils.Find(0, OpCodes.Stloc_2) + 1;
-            ils.InsertLog(INFORM_SPAWN_DAYTIME_ENEMIES_OUTSIDE_TRANSPILER);
             // The index points just past the first stloc.2, so the consumer runs after the game
             // has written local 2.
             ils.InsertMethodConsumer<int>(index, 2, model.Configuration.UpdateDaytimeOutsideEnemyAmount);

@@ -26,6 +26,8 @@ namespace Lethal_Company_Variables.patch
             Configuration.MultiplyEnemyPower(__instance);
             // Multiply enemy cap
             Configuration.MultiplyEnemyCap();
+            // Create the spawn-probability settings of the cached enemy types, whose names are filled by now
+            Configuration.CreateConfigsForEnemyTypes();
             // Modify spawn probabilities by enemy type
             Configuration.ModifySpawnProbabilities();
         }
