@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Amrv.ConfigurableCompany.content.model;
 using HarmonyLib;
@@ -42,8 +43,8 @@ public class PluginTests
     public void PluginRegistersEverySettingAndPatchesEveryGameClass()
     {
         Assert.All(typeof(PluginConfigs).GetFields().Where(field => field.FieldType == typeof(Configuration)), field => Assert.NotNull(field.GetValue(null)));
-        var patched = Harmony.GetAllPatchedMethods().Select(method => method.DeclaringType.Name).Distinct().OrderBy(name => name);
-        Assert.Equal(new[] { "EnemyType", "GrabbableObject", "HangarShipDoor", "HUDManager", "RoundManager", "SelectableLevel", "StartOfRound", "Terminal", "TimeOfDay" }, patched);
+        var patched = Harmony.GetAllPatchedMethods().Select(method => method.DeclaringType.Name).ToHashSet();
+        Assert.Equal(new HashSet<string> { "EnemyType", "GrabbableObject", "HangarShipDoor", "HUDManager", "RoundManager", "SelectableLevel", "StartOfRound", "Terminal", "TimeOfDay" }, patched);
     }
 
     [Fact]
