@@ -1,11 +1,3 @@
-using DunGen;
-using HarmonyLib;
-using Lethal_Company_Variables;
-using Lethal_Company_Variables.cache;
-using Lethal_Company_Variables.model;
-using Lethal_Company_Variables.utils;
-using UnityEngine;
-
 namespace Lethal_Company_Variables
 {
     /// <summary>

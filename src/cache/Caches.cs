@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Lethal_Company_Variables.cache
 {
     /// <summary>

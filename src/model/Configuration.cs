@@ -1,16 +1,9 @@
 using Amrv.ConfigurableCompany;
 using Amrv.ConfigurableCompany.content.model;
-using DunGen;
-using GameNetcodeStuff;
-using HarmonyLib;
 using Lethal_Company_Variables.cache;
-using Lethal_Company_Variables.utils;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
-using UnityEngine;
-using static UnityEngine.Object;
 using static Lethal_Company_Variables.Configs;
 
 namespace Lethal_Company_Variables.model

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection.Emit;
 using HarmonyLib;
 using Lethal_Company_Variables.utils;
 using OpCodes = System.Reflection.Emit.OpCodes;
