@@ -6,26 +6,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
-namespace DunGen
-{
-    /// <summary>
-    /// The game's dungeon generator; the plug-in imports its namespace and calls nothing in it.
-    /// </summary>
-    public class RuntimeDungeon : MonoBehaviour
-    {
-    }
-}
-
-namespace GameNetcodeStuff
-{
-    /// <summary>
-    /// The game's player; the plug-in imports its namespace and calls nothing in it.
-    /// </summary>
-    public class PlayerControllerB : MonoBehaviour
-    {
-    }
-}
-
 public enum LevelWeatherType
 {
     None,
