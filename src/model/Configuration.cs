@@ -286,7 +286,7 @@ namespace Lethal_Company_Variables.model
                 // Update rarity
                 int after = (int)(_originalEnemyRarities[enemyWithRarity] * newRarity);
                 Plugin.Debug($"-- Changed {enemyWithRarity.enemyType.enemyName} rarity {enemyWithRarity.rarity} to {after} [{_originalEnemyRarities[enemyWithRarity]},{newRarity}]");
-                enemyWithRarity.rarity = (int) after;
+                enemyWithRarity.rarity = after;
             }
         }
         
