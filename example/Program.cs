@@ -1,6 +1,6 @@
 // The host's part: loads the plug-in as BepInEx does, takes the user's settings as id=value
 // arguments and the lines typed at the terminal from standard input, lets the game create its
-// levels and enemy types and play a round, and prints what each job changed.
+// levels and enemy types and play a round, and prints what each setting changed.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Each job through the plug-in as BepInEx loads it, once for the whole process, and the game's
+/// Each feature through the plug-in as BepInEx loads it, once for the whole process, and the game's
 /// objects as the engine wakes them. The tests share the settings, so each sets those it reads.
 /// </summary>
 public class PluginTests
